@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The example's commands, one a line.
+/// </summary>
+public static class Commands
+{
+    const string Usage = "commands: wait SECONDS | tap | screen | gizmo AX AY AZ BX BY BZ [DEGREES]";
+
+    public static void Run(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            if (!Run(words))
+                Console.WriteLine(Usage);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine(Usage);
+        }
+    }
+
+    static bool Run(string[] w)
+    {
+        switch (w.Length == 0 ? "" : w[0])
+        {
+            case "wait":
+                Host.Run(Number(w[1]));
+                return true;
+            case "tap":
+                Host.Click();
+                return true;
+            case "screen":
+                Console.Write(Host.Screen());
+                return true;
+            case "gizmo":
+                Gizmo(w.Skip(1).Select(Number).ToArray());
+                return true;
+        }
+        return false;
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    static string Format(IEnumerable<float> values)
+    {
+        return string.Join(", ", values.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture)));
+    }
+
+    /// <summary>
+    /// Places A and B, turns the shared rotation about z when degrees are given, and draws the
+    /// gizmos as the editor does.
+    /// </summary>
+    static void Gizmo(float[] n)
+    {
+        var gizmo = GameScene.Gizmo;
+        gizmo.A.position = new Vector3(n[0], n[1], n[2]);
+        gizmo.B.position = new Vector3(n[3], n[4], n[5]);
+        gizmo.RotationTransform = n.Length > 6 ? GameScene.GizmoRotation : null;
+        double half = n.Length > 6 ? n[6] * Math.PI / 360 : 0;
+        GameScene.GizmoRotation.rotation = new Quaternion(0, 0, (float)Math.Sin(half), (float)Math.Cos(half));
+        Host.DrawGizmos();
+        Console.WriteLine("A->B: " + Format(gizmo.AToBAngles));
+        Console.WriteLine("A->B projected: " + Format(gizmo.AToBProjectedAngles));
+        Console.WriteLine("B->A: " + Format(gizmo.BToAAngles));
+        Console.WriteLine("B->A projected: " + Format(gizmo.BToAProjectedAngles));
+    }
+}
