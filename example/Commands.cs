@@ -9,7 +9,8 @@ using UnityEngine;
 /// </summary>
 public static class Commands
 {
-    const string Usage = "commands: wait SECONDS | tap | screen | gizmo AX AY AZ BX BY BZ [DEGREES]";
+    const string Usage = "commands: wait SECONDS | tap | screen | gizmo AX AY AZ BX BY BZ [DEGREES] | show gamegui | hide gamegui"
+        + " | killcam on|off | stopkillcam | forceshow | hidegroup | hint X Y [KEY] | move X Y | complete | fireworks COUNT [DELAY]";
 
     public static void Run(string line)
     {
@@ -40,6 +41,41 @@ public static class Commands
                 return true;
             case "gizmo":
                 Gizmo(w.Skip(1).Select(Number).ToArray());
+                return true;
+            case "show":
+                if (w[1] == "gamegui")
+                    GameGUI.Show(() => Console.WriteLine("GameGUI: onHide ran"));
+                return w[1] == "gamegui";
+            case "hide":
+                if (w[1] == "gamegui")
+                    GameGUI.Hide();
+                return w[1] == "gamegui";
+            case "killcam":
+                GameGUI.Instance.SetKillCamGUIEnabled(w[1] == "on");
+                return w[1] == "on" || w[1] == "off";
+            case "stopkillcam":
+                GameGUI.Instance.ForceStopKillCam();
+                return true;
+            case "forceshow":
+                GameGUI.Instance.ForceShow();
+                return true;
+            case "hidegroup":
+                GameGUI.Instance.HideGroup();
+                return true;
+            case "hint":
+                FingerHintGUI.Point(new Vector2(Number(w[1]), Number(w[2])), w.Length > 3 ? new LanguageKey { Key = w[3] } : null);
+                return true;
+            case "move":
+                FingerHintGUI.Move(new Vector2(Number(w[1]), Number(w[2])));
+                return true;
+            case "complete":
+                FingerHintGUI.Complete();
+                return true;
+            case "fireworks":
+                if (w.Length > 2)
+                    GUIFireWork.PopRandom(int.Parse(w[1]), Number(w[2]));
+                else
+                    GUIFireWork.PopRandom(int.Parse(w[1]));
                 return true;
         }
         return false;

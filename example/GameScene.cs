@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using RalroRo.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Lays out what the game's scene and prefabs would hold: each part is built inactive, wired,
@@ -13,6 +15,9 @@ public static class GameScene
     public static void Build()
     {
         BuildGizmo();
+        BuildGameGUI();
+        BuildFingerHint();
+        BuildFireWork();
     }
 
     public static GameObject Make(string name, Transform parent, bool active = true)
@@ -26,6 +31,68 @@ public static class GameScene
     public static T Add<T>(string name, Transform parent) where T : Component
     {
         return Make(name, parent).AddComponent<T>();
+    }
+
+    public static Text Label(string name, Transform parent, string text)
+    {
+        var label = Add<Text>(name, parent);
+        label.text = text;
+        return label;
+    }
+
+    /// <summary>
+    /// Wires a fading panel's backdrop (clear until shown) and group, and hides it at scale 0.
+    /// </summary>
+    static T Panel<T>(string name, float fadeDelay) where T : FadeableGUI<T>
+    {
+        var panel = Make(name, null, false).AddComponent<T>();
+        panel.Darkness = Add<RuntimeImage>("Darkness", panel.transform);
+        panel.Darkness.color = new Color(0, 0, 0, 0);
+        panel.Group = Add<CanvasGroup>("Group", panel.transform);
+        panel.Group.alpha = 0;
+        panel.FadeDelay = fadeDelay;
+        panel.Herps = new HerpElement[0];
+        panel.State = false;
+        return panel;
+    }
+
+    static void BuildGameGUI()
+    {
+        var gui = Panel<GameGUI>("GameGUI", 1);
+        var ingame = Add<IngameGUI>("IngameGUI", gui.Group.transform);
+        ingame.TarAbility = Add<AbilityButton>("TarAbility", ingame.transform);
+        ingame.SpecialAbility = Add<AbilityButton>("SpecialAbility", ingame.transform);
+        gui.KillCamGUI = Make("KillCamGUI", gui.Group.transform, false);
+        Label("Replay", gui.KillCamGUI.transform, "Kill cam");
+        gui.gameObject.SetActive(true);
+    }
+
+    static void BuildFingerHint()
+    {
+        var hint = Make("FingerHint", null, false).AddComponent<FingerHintGUI>();
+        hint.Group = hint.gameObject.AddComponent<CanvasGroup>();
+        hint.Group.alpha = 0;
+        hint.Finger = Add<RuntimeImage>("Finger", hint.transform);
+        hint.Finger.color = new Color(1, 1, 1, 0);
+        hint.gameObject.SetActive(true);
+        var bubble = Add<DescriptionGUI>("Bubble", null);
+        bubble.Label = bubble.gameObject.AddComponent<Text>();
+        DescriptionGUIBase<DescriptionGUI>.Close();
+    }
+
+    static void BuildFireWork()
+    {
+        var fireWork = Make("FireWork", null, false).AddComponent<GUIFireWork>();
+        var camera = Make("WorldCamera", fireWork.transform);
+        camera.AddComponent<Camera>();
+        var canvas = Add<Canvas>("WorldCanvas", fireWork.transform);
+        Add<ParticleSystem>("firework 1", canvas.transform);
+        Add<ParticleSystem>("firework 2", canvas.transform);
+        fireWork.EditorSetup();
+        fireWork.Prefab = fireWork.PSPool[0];
+        camera.SetActive(false);
+        canvas.gameObject.SetActive(false);
+        fireWork.gameObject.SetActive(true);
     }
 
     static void BuildGizmo()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CallbackManagement;
 using RalroRo.Attributes;
 using UnityEngine;
@@ -31,7 +32,7 @@ public class GUIFireWork : RalroRoSingleton<GUIFireWork>, ICallbackReceiver
         // Only children whose name contains "firework" join the pool. RTPool must stay
         // index-aligned with PSPool.
         PSPool = gameObject.GetComponentsInChildren<ParticleSystem>(true).ToList().FindAll(p => p.name.Contains("firework"));
-        RTPool = PSPool.Select(p => p.GetComponent<RectTransform>());
+        RTPool = PSPool.Select(p => p.GetComponent<RectTransform>()).ToList();
 
     }
 
@@ -84,7 +85,8 @@ public class GUIFireWork : RalroRoSingleton<GUIFireWork>, ICallbackReceiver
 
     private void PopWithDelay(int count, float delay)
     {
-        // The delayed callback always calls Pop(), which fires two, whatever count was passed.
+        // The delayed callback pops the count that was passed.
+        delayedCount = count;
         PopToken = CallbackManager.DelayedCallback(this, MID_POP, delay, true);
     }
     public static void PopRandom(int count)
@@ -99,7 +101,7 @@ public class GUIFireWork : RalroRoSingleton<GUIFireWork>, ICallbackReceiver
 
     public void OnCallback(int methodID, float time)
     {
-        this.Pop();
+        this.Pop(delayedCount);
     }
 
     public void FreeTokens()
@@ -113,4 +115,5 @@ public class GUIFireWork : RalroRoSingleton<GUIFireWork>, ICallbackReceiver
     }
 
     public JobCancellationToken PopToken;
+    private int delayedCount;
 }

@@ -1,0 +1,6 @@
+namespace RalroRo.UI
+{
+    public class DescriptionGUI : DescriptionGUIBase<DescriptionGUI>
+    {
+    }
+}

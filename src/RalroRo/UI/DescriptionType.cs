@@ -1,0 +1,10 @@
+namespace RalroRo.UI
+{
+    /// <summary>
+    /// Where a description bubble stands beside its point.
+    /// </summary>
+    public enum DescriptionType
+    {
+        Center
+    }
+}
