@@ -10,7 +10,8 @@ using UnityEngine;
 public static class Commands
 {
     const string Usage = "commands: wait SECONDS | tap | screen | gizmo AX AY AZ BX BY BZ [DEGREES] | show gamegui | hide gamegui"
-        + " | killcam on|off | stopkillcam | forceshow | hidegroup | hint X Y [KEY] | move X Y | complete | fireworks COUNT [DELAY]";
+        + " | killcam on|off | stopkillcam | forceshow | hidegroup | hint X Y [KEY] | move X Y | complete | fireworks COUNT [DELAY]"
+        + " | gameover KILLS SOURCE:XP:GOLD... [endless] [post:TUTORIAL] | levelup close | button menu|restart|smith|next|refill";
 
     public static void Run(string line)
     {
@@ -20,7 +21,7 @@ public static class Commands
             if (!Run(words))
                 Console.WriteLine(Usage);
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
         {
             Console.WriteLine(Usage);
         }
@@ -28,6 +29,22 @@ public static class Commands
 
     static bool Run(string[] w)
     {
+        switch (string.Join(" ", w.Take(2)))
+        {
+            case "show gamegui":
+                GameGUI.Show(() => Console.WriteLine("GameGUI: onHide ran"));
+                return true;
+            case "hide gamegui":
+                GameGUI.Hide();
+                return true;
+            case "killcam on":
+            case "killcam off":
+                GameGUI.Instance.SetKillCamGUIEnabled(w[1] == "on");
+                return true;
+            case "levelup close":
+                LevelUpGUI.Hide();
+                return true;
+        }
         switch (w.Length == 0 ? "" : w[0])
         {
             case "wait":
@@ -42,17 +59,6 @@ public static class Commands
             case "gizmo":
                 Gizmo(w.Skip(1).Select(Number).ToArray());
                 return true;
-            case "show":
-                if (w[1] == "gamegui")
-                    GameGUI.Show(() => Console.WriteLine("GameGUI: onHide ran"));
-                return w[1] == "gamegui";
-            case "hide":
-                if (w[1] == "gamegui")
-                    GameGUI.Hide();
-                return w[1] == "gamegui";
-            case "killcam":
-                GameGUI.Instance.SetKillCamGUIEnabled(w[1] == "on");
-                return w[1] == "on" || w[1] == "off";
             case "stopkillcam":
                 GameGUI.Instance.ForceStopKillCam();
                 return true;
@@ -71,11 +77,64 @@ public static class Commands
             case "complete":
                 FingerHintGUI.Complete();
                 return true;
+            case "gameover":
+                GameOver(w);
+                return true;
+            case "button":
+                return Button(w[1]);
             case "fireworks":
                 if (w.Length > 2)
                     GUIFireWork.PopRandom(int.Parse(w[1]), Number(w[2]));
                 else
                     GUIFireWork.PopRandom(int.Parse(w[1]));
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Sets the match result in GameControl, then shows the defeat screen.
+    /// </summary>
+    static void GameOver(string[] w)
+    {
+        GameControl.EnemiesKilled = int.Parse(w[1]);
+        GameControl.CurrentStat = new LevelStat();
+        GameControl.IsEndlessMode = w.Contains("endless");
+        GameControl.CurrentLevel.PostTutorial = 0;
+        foreach (var parts in w.Skip(2).Select(word => word.Split(':')))
+        {
+            if (parts[0] == "post")
+                GameControl.CurrentLevel.PostTutorial = int.Parse(parts[1]);
+            else if (parts.Length == 3)
+                GameControl.CurrentStat.RewardStats.Add(new LevelRewardStat
+                {
+                    RewardSourceType = Enum.Parse<LevelRewardSourceType>(parts[0], true),
+                    XP = int.Parse(parts[1]),
+                    Gold = int.Parse(parts[2])
+                });
+        }
+        GameOverGUI.Show();
+    }
+
+    static bool Button(string name)
+    {
+        var gui = GameOverGUI.Instance;
+        switch (name)
+        {
+            case "menu":
+                gui.OnMenuButton();
+                return true;
+            case "restart":
+                gui.OnRestartButton();
+                return true;
+            case "smith":
+                gui.OnSmithButton();
+                return true;
+            case "next":
+                gui.OnNextLevelButton();
+                return true;
+            case "refill":
+                gui.OnTryToRefill();
                 return true;
         }
         return false;

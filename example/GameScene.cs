@@ -18,6 +18,7 @@ public static class GameScene
         BuildGameGUI();
         BuildFingerHint();
         BuildFireWork();
+        BuildDefeatScreen();
     }
 
     public static GameObject Make(string name, Transform parent, bool active = true)
@@ -93,6 +94,66 @@ public static class GameScene
         camera.SetActive(false);
         canvas.gameObject.SetActive(false);
         fireWork.gameObject.SetActive(true);
+    }
+
+    static HerpElement Herp(string name, Transform parent, Direction direction)
+    {
+        var herp = Add<HerpElement>(name, parent);
+        herp.Direction = direction;
+        herp.gameObject.SetActive(false);
+        return herp;
+    }
+
+    static RemainingArrowGUI ArrowSlot(string name, Transform parent)
+    {
+        var slot = Add<RemainingArrowGUI>(name, parent);
+        slot.Label = slot.gameObject.AddComponent<Text>();
+        return slot;
+    }
+
+    static void BuildDefeatScreen()
+    {
+        var menu = Make("Menu", null, false).AddComponent<MenuStatGUI>();
+        menu.StatBar = Make("StatBar", menu.transform, false);
+        menu.XPText = Label("XP", menu.StatBar.transform, "");
+        menu.GoldText = Label("Gold", menu.StatBar.transform, "");
+        menu.GemText = Label("Gems", menu.StatBar.transform, "");
+        menu.Pages = new[] { Make("MainPage", menu.transform, false), Make("LevelsPage", menu.transform, false), Make("SmithPage", menu.transform, false) };
+        menu.gameObject.SetActive(true);
+
+        var levelUp = Panel<LevelUpGUI>("LevelUpGUI", 0);
+        Label("Title", levelUp.Group.transform, "Level up!");
+        levelUp.gameObject.SetActive(true);
+
+        var arrowReward = Make("ArrowRewardGUI", null, false).AddComponent<ArrowRewardGUI>();
+        arrowReward.Herp = Herp("Herp", arrowReward.transform, Direction.Up);
+        Label("Title", arrowReward.Herp.transform, "New arrow!");
+        arrowReward.gameObject.SetActive(true);
+
+        var over = Panel<GameOverGUI>("GameOverGUI", 0);
+        var group = over.Group.transform;
+        over.Herps = new[] { Herp("Top", group, Direction.Up) };
+        Label("Title", over.Herps[0].transform, "Defeat");
+        over.MovingHerp = Herp("Rewards", group, Direction.Down);
+        over.SkullText = Label("Kills", over.MovingHerp.transform, "");
+        over.XPText = Label("XP", over.MovingHerp.transform, "");
+        over.GoldText = Label("Gold", over.MovingHerp.transform, "");
+        over.RemainingArrowsText = Label("ArrowsTitle", group, "");
+        over.RemainingArrows = new[] { ArrowSlot("Slot 0", group), ArrowSlot("Slot 1", group), ArrowSlot("Slot 2", group) };
+        over.RefillHerp = Herp("Refill", group, Direction.Down);
+        over.RefillPanel = over.RefillHerp.gameObject;
+        over.RefillGemText = Label("Gems", over.RefillHerp.transform, "");
+        over.RefillPulse = over.RefillPanel.AddComponent<Pulse>();
+        over.RefillPulse.enabled = false;
+        over.BottomHerp = Herp("Bottom", group, Direction.Down);
+        over.MenuGreenIcon = Make("MenuGreenIcon", over.BottomHerp.transform);
+        over.SmithButton = Make("SmithButton", over.BottomHerp.transform);
+        ((RectTransform)over.SmithButton.transform).anchorMin = new Vector2(0.8f, 0.1f);
+        over.SmithMessage = new[] { Label("SmithMessage", over.SmithButton.transform, "New arrows!").gameObject };
+        over.TransitionDelay = 1;
+        over.RestockingDelay = 1;
+        over.DelayBeforeAnimation = 0.5f;
+        over.gameObject.SetActive(true);
     }
 
     static void BuildGizmo()

@@ -188,7 +188,7 @@ public class GameOverGUI : FadeableGUI<GameOverGUI>
 
             // Message 1 of sequence 25 is pointed at the new arrow's text. This needs
             // NewArrowIndex to be a valid index into Arrows.
-            Tutorials.GetCachedInfo(25).Messages[1].Text.Key = Loader<ArrowDatabase>.Instance.Arrows[TinyData.NewArrowIndex].TutorialMessage.Key;
+            Tutorials.GetCachedInfo(25).Messages[1].Text.Key = JsonLoader<ArrowDatabase>.Instance.Arrows[TinyData.NewArrowIndex].TutorialMessage.Key;
         }
         else
         {

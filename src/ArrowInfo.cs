@@ -1,0 +1,5 @@
+public class ArrowInfo
+{
+    public string Name;
+    public LanguageKey TutorialMessage;
+}

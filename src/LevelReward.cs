@@ -1,0 +1,5 @@
+public class LevelReward
+{
+    public int XP;
+    public int Gold;
+}

@@ -1,0 +1,4 @@
+public class TutorialMessage
+{
+    public LanguageKey Text;
+}
