@@ -11,7 +11,8 @@ public static class Commands
 {
     const string Usage = "commands: wait SECONDS | tap | screen | gizmo AX AY AZ BX BY BZ [DEGREES] | show gamegui | hide gamegui"
         + " | killcam on|off | stopkillcam | forceshow | hidegroup | hint X Y [KEY] | move X Y | complete | fireworks COUNT [DELAY]"
-        + " | gameover KILLS SOURCE:XP:GOLD... [endless] [post:TUTORIAL] | levelup close | button menu|restart|smith|next|refill";
+        + " | gameover KILLS SOURCE:XP:GOLD... [endless] [post:TUTORIAL] | levelup close | button menu|restart|smith|next|refill"
+        + " | username NAME | backup USER CLASS TEXT | send METHOD TEXT...";
 
     public static void Run(string line)
     {
@@ -21,7 +22,7 @@ public static class Commands
             if (!Run(words))
                 Console.WriteLine(Usage);
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
         {
             Console.WriteLine(Usage);
         }
@@ -82,6 +83,16 @@ public static class Commands
                 return true;
             case "button":
                 return Button(w[1]);
+            case "username":
+                WebSocketProxy.SendUserName(PrintReply, w[1]);
+                return true;
+            case "backup":
+                WebSocketProxy.SendClassBackup(PrintReply, w[1], 0, w[2], WebSocketProxy.Encode(w[3]), DateTime.Now.ToString("o"));
+                return true;
+            case "send":
+                NetworkHandler.Instance.Send(r => Console.WriteLine("response: success " + r.Success + ", data " + r.Data), new[] { byte.Parse(w[1]) },
+                    w.Skip(2).Select(WebSocketProxy.Encode).ToArray());
+                return true;
             case "fireworks":
                 if (w.Length > 2)
                     GUIFireWork.PopRandom(int.Parse(w[1]), Number(w[2]));
@@ -114,6 +125,11 @@ public static class Commands
                 });
         }
         GameOverGUI.Show();
+    }
+
+    static void PrintReply(WSCallback reply)
+    {
+        Console.WriteLine("reply: " + reply.code + (reply.args == null ? "" : " " + string.Join(", ", reply.args.Select(a => a.Data))));
     }
 
     static bool Button(string name)

@@ -9,6 +9,7 @@ public static class Program
 {
     public static void Main()
     {
+        Host.RealTime = true;
         Host.Boot(typeof(MathCalculation).Assembly, GameScene.Build);
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -66,7 +66,7 @@ public class WebSocketProxy : INetworkHandler
     {
         // Without a valid setting nothing is created and Initialized stays false, so every Send
         // answers at once with ServerError.
-        if (Loader<WebSocketProxySettings>.Instance.HasValidSetting)
+        if (JsonLoader<WebSocketProxySettings>.Instance.HasValidSetting)
         {
             InitializeCallbackObject();
 
@@ -92,17 +92,19 @@ public class WebSocketProxy : INetworkHandler
     {
         while (true)
         {
-            for (var i = 0; i < AsyncActions.Count; i++)
+            // Other threads wait on the lock to add, so the clear drops nothing.
+            lock (AsyncActions)
             {
-                if (AsyncActions[i] != null)
-                    AsyncActions[i]();
-                else
-                    Debug.LogError("null message, wtf");
-            }
+                for (var i = 0; i < AsyncActions.Count; i++)
+                {
+                    if (AsyncActions[i] != null)
+                        AsyncActions[i]();
+                    else
+                        Debug.LogError("null message, wtf");
+                }
 
-            // Clearing after the loop drops nothing only if no other thread adds between the last
-            // read and the clear.
-            AsyncActions.Clear();
+                AsyncActions.Clear();
+            }
 
             yield return null;
         }
@@ -123,7 +125,8 @@ public class WebSocketProxy : INetworkHandler
     public static void AsyncToSyncInvoke(
         Action action)
     {
-        AsyncActions.Add(action);
+        lock (AsyncActions)
+            AsyncActions.Add(action);
     }
 
     static byte[] s_ClassBackupHeader;
@@ -149,8 +152,8 @@ public class WebSocketProxy : INetworkHandler
     {
         get
         {
-            return "ws://" + Loader<WebSocketProxySettings>.Instance.CurrentEntry.URL + ":"
-                                     + Loader<WebSocketProxySettings>.Instance.CurrentEntry.Port;
+            return "ws://" + JsonLoader<WebSocketProxySettings>.Instance.CurrentEntry.URL + ":"
+                                     + JsonLoader<WebSocketProxySettings>.Instance.CurrentEntry.Port;
         }
     }
 

@@ -15,6 +15,9 @@ namespace UnityEngine
         public const float FrameTime = 1f / 32; // a power of two, so that sums of steps stay exact
         static readonly List<Coroutine> Coroutines = new();
         static bool clickRequested;
+        static readonly System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
+        static double lastFrame;
+        public static bool RealTime; // each frame lasts its step of wall-clock time, as a player's does; tests leave it off
 
         // Calls game's [RuntimeInitializeOnLoadMethod] methods: BeforeSceneLoad ones, loadScene, then AfterSceneLoad ones.
         public static void Boot(Assembly game, Action loadScene)
@@ -29,6 +32,8 @@ namespace UnityEngine
         // One frame: Start for the behaviours not yet started, Update, then the coroutines.
         public static void Frame()
         {
+            while (RealTime && Clock.Elapsed.TotalSeconds < lastFrame + FrameTime) System.Threading.Thread.Sleep(1);
+            lastFrame = Clock.Elapsed.TotalSeconds;
             (Input.clicked, clickRequested) = (clickRequested, false);
             Time.deltaTime = Time.unscaledDeltaTime = FrameTime;
             Time.time += FrameTime;

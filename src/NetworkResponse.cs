@@ -1,0 +1,6 @@
+public class NetworkResponse
+{
+    public bool Success;
+    public string Data;
+    public byte[] RawData;
+}

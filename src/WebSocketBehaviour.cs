@@ -1,0 +1,15 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Runs WebSocketProxy's main-thread queue as its coroutine.
+/// </summary>
+public class WebSocketBehaviour : MonoBehaviour
+{
+    public IEnumerator AsynToSyncEnumerator;
+
+    private void Start()
+    {
+        this.StartCoroutine(this.AsynToSyncEnumerator);
+    }
+}

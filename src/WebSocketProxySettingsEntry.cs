@@ -1,0 +1,5 @@
+public class WebSocketProxySettingsEntry
+{
+    public string URL;
+    public int Port;
+}
