@@ -31,7 +31,7 @@ public class MathCalculation : MonoBehaviour
 
     public void OnDrawGizmos()
     {
-        if (A == null || B == null)
+        if (A == null || B == null || AProjected == null || BProjected == null)
             return;
 
         // Without RotationTransform each point is undone by its own rotation, so A and B may end
@@ -47,8 +47,6 @@ public class MathCalculation : MonoBehaviour
             BRotationInverse = Quaternion.Inverse(RotationTransform.rotation);
         }
 
-        // AProjected and BProjected must be assigned, otherwise these lines throw whenever A and B
-        // are set.
         AProjected.position = ARotationInverse * A.position;
         BProjected.position = BRotationInverse * B.position;
 

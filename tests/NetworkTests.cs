@@ -113,4 +113,21 @@ public class NetworkTests
         Assert.Equal(new[] { 2, 2, 1, 1, 1, 1, 1, 1, 1, 1 }, WebSocketProxy.ClientPool.Select(c => c.RemainingMessageCount));
         Assert.Same(WebSocketProxy.GetClassNameAsByteArray("Save"), WebSocketProxy.GetClassNameAsByteArray("Save"));
     }
+
+    [Fact]
+    public void ActionsQueuedFromSocketThreadsAllRunOnTheMainThread()
+    {
+        Boot(true);
+        int ran = 0;
+        var threads = Enumerable.Range(0, 4).Select(_ => new Thread(() =>
+        {
+            for (int i = 0; i < 500000; i++)
+                WebSocketProxy.AsyncToSyncInvoke(() => ran++);
+        })).ToList();
+        threads.ForEach(t => t.Start());
+        while (threads.Any(t => t.IsAlive))
+            Host.Frame();
+        Host.Frame();
+        Assert.Equal(2000000, ran);
+    }
 }
