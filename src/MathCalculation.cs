@@ -73,20 +73,20 @@ public class MathCalculation : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends six angles in degrees, one per ordered axis pair of start minus end, e.g. dd = (1,
+    /// Appends six angles in degrees, one per ordered axis pair of start minus end, e.g. delta = (1,
     /// 1, 0) gives 45, 90, 45, 90, 0, 0.
     /// </summary>
     public void CalculateAngle(List<float> storage, Vector3 start, Vector3 end)
     {
-        Vector3 dd = start - end;
-        storage.Add(Mathf.Atan2(dd.x, dd.y) * Mathf.Rad2Deg);
-        storage.Add(Mathf.Atan2(dd.x, dd.z) * Mathf.Rad2Deg);
+        Vector3 delta = start - end;
+        storage.Add(Mathf.Atan2(delta.x, delta.y) * Mathf.Rad2Deg);
+        storage.Add(Mathf.Atan2(delta.x, delta.z) * Mathf.Rad2Deg);
 
-        storage.Add(Mathf.Atan2(dd.y, dd.x) * Mathf.Rad2Deg);
-        storage.Add(Mathf.Atan2(dd.y, dd.z) * Mathf.Rad2Deg);
+        storage.Add(Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg);
+        storage.Add(Mathf.Atan2(delta.y, delta.z) * Mathf.Rad2Deg);
 
-        storage.Add(Mathf.Atan2(dd.z, dd.x) * Mathf.Rad2Deg);
-        storage.Add(Mathf.Atan2(dd.z, dd.y) * Mathf.Rad2Deg);
+        storage.Add(Mathf.Atan2(delta.z, delta.x) * Mathf.Rad2Deg);
+        storage.Add(Mathf.Atan2(delta.z, delta.y) * Mathf.Rad2Deg);
 
     }
 }
