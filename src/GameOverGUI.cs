@@ -34,8 +34,7 @@ public class GameOverGUI : FadeableGUI<GameOverGUI>
     protected override bool show(System.Action onHide = null)
     {
         ValidateGUI();
-        bool res = base.show(onHide);
-        return res;
+        return base.show(onHide);
     }
     void ValidateGUI()
     {
