@@ -59,7 +59,7 @@ public class GameOverGUI : FadeableGUI<GameOverGUI>
 
         RemainingArrowsText.text = LanguageManager.Get("arrows_remaining");
 
-        MenuGreenIcon.SetActive(TinyData.HasClaimableDailMission);
+        MenuGreenIcon.SetActive(TinyData.HasClaimableDailyMission);
 
         // Smith messages stay hidden in endless mode, and for levels whose PostTutorial is 2 until
         // tutorial 2 is done.

@@ -20,7 +20,7 @@ public class TinyData : JsonLoader<TinyData>
     public bool SpecialArrowTutorialPending;
     public int NewArrow = -1;
 
-    public static bool HasClaimableDailMission
+    public static bool HasClaimableDailyMission
     {
         get { return Instance.ClaimableDailyMission; }
     }

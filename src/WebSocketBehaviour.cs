@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class WebSocketBehaviour : MonoBehaviour
 {
-    public IEnumerator AsynToSyncEnumerator;
+    public IEnumerator AsyncToSyncEnumerator;
 
     private void Start()
     {
-        this.StartCoroutine(this.AsynToSyncEnumerator);
+        this.StartCoroutine(this.AsyncToSyncEnumerator);
     }
 }

@@ -81,7 +81,7 @@ public class WebSocketProxy : INetworkHandler
         GameObject.DontDestroyOnLoad(WSObject);
         WSBehaviour = WSObject.AddComponent<WebSocketBehaviour>();
 
-        WSBehaviour.AsynToSyncEnumerator = AsyncToSyncInvokeEnumerator();
+        WSBehaviour.AsyncToSyncEnumerator = AsyncToSyncInvokeEnumerator();
     }
 
     /// <summary>
